@@ -134,7 +134,6 @@ namespace ZENTEFEN
 		{
 			if (this.GetValue(titolo)!=null)
 			{
-				xmlNav.MoveToParent();
 				xmlNav.DeleteSelf();				
 				xmlNav.MoveToParent();
 				xmlDoc.Save(filename);

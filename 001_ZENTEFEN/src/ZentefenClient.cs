@@ -287,6 +287,8 @@ public class ZentefenClient {
                     memoryStream.Write(outBuff, 0, n);
                     waitCount += 10;
                 }
+                else
+                    waitCount += 10; // connessione chiusa: non aspettare per sempre
                 if (waitCount > 500000)
                     throw new IOException("Errore di comunicazione con il server");
             } while (numBytesRead < numByte);

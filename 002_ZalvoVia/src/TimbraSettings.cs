@@ -6,7 +6,6 @@ using System.IO;
 using System.Windows.Forms;
 
 using ZENTEFEN;
-using ZENTEFEN.Data;
 
 namespace ZalvoVia
 {
