@@ -240,10 +240,12 @@ namespace Tests
                 Exception e = Assert.Throws<Exception>(() => z.leggiRiga());
                 Assert.Equal("Errore n. 120, trasmissione righe livello non valido.", e.Message);
 
+                z = Collegato(s);
                 z.WriteCommand("STMA", 0);
                 z.leggiTabsHeader();
                 Assert.Equal(new[] { "0", "Errore di comunicazione", "n/a", "", "", "default" }, z.leggiTabsHeader());
 
+                z = Collegato(s);
                 z.WriteCommand("XXXX", "");
                 e = Assert.Throws<Exception>(() => z.leggiAvanzamento());
                 Assert.Equal("Comando sconosciuto", e.Message);
