@@ -117,9 +117,9 @@ namespace Tests
         }
 
         /// <summary>The next newly opened form that satisfies cond.</summary>
-        public static Form Attendi(Func<Form, bool> cond)
+        public static Form Attendi(Func<Form, bool> cond, int decimi = 300)
         {
-            for (int i = 0; i < 300; i++)
+            for (int i = 0; i < decimi; i++)
             {
                 try
                 {
