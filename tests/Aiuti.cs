@@ -65,6 +65,14 @@ namespace Tests
         void Avvia(string script, int porta, string altro)
         {
             Porta = porta;
+            try
+            {
+                new TcpClient("127.0.0.1", porta).Close();
+                throw new Exception("port " + porta + " is already taken: stop what listens there first");
+            }
+            catch (SocketException)
+            {
+            }
             p = Process.Start(new ProcessStartInfo("python3", Path.Combine(Radice, "stubs", script) + " --port " + porta + " " + altro)
             { UseShellExecute = false });
             for (int i = 0; ; i++)
@@ -111,9 +119,14 @@ namespace Tests
         /// known to point at this machine.</summary>
         public static Thread AvviaZalvoVia()
         {
+            ControllaHosts();
+            return Avvia(() => typeof(ZalvoVia.Form1).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] }));
+        }
+
+        public static void ControllaHosts()
+        {
             foreach (IPAddress a in Dns.GetHostAddresses("www.contoso.example"))
                 Assert.True(IPAddress.IsLoopback(a), "/etc/hosts must map www.contoso.example to 127.0.0.1");
-            return Avvia(() => typeof(ZalvoVia.Form1).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] }));
         }
 
         /// <summary>The next newly opened form that satisfies cond.</summary>

@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("ZalvoVia")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0.0+2897fef76ae873ca1600ef9a191e2254847158d2")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0.0+f1fe75d2255836c8ed5093ac42dbfc5bbb96a005")]
 [assembly: System.Reflection.AssemblyProductAttribute("ZalvoVia")]
 [assembly: System.Reflection.AssemblyTitleAttribute("ZalvoVia")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
