@@ -43,15 +43,18 @@ namespace Tests
                 File.Copy(f, Path.Combine(s.Cartella, Path.GetFileName(f)));
             string cfg = Path.Combine(s.Cartella, "config.txt");
             File.WriteAllText(cfg, File.ReadAllText(cfg).Replace("versione=ZalvoVia;1.0.0.0", "versione=ZalvoVia;" + versione));
-            if (porta == 0)
-            {
-                TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-                l.Start();
-                porta = ((IPEndPoint)l.LocalEndpoint).Port;
-                l.Stop();
-            }
-            s.Avvia("zentefen_server.py", porta, "--data " + s.Cartella);
+            s.Avvia("zentefen_server.py", porta == 0 ? PortaLibera() : porta, "--data " + s.Cartella);
             return s;
+        }
+
+        /// <summary>A port on 127.0.0.1 that nothing listens on.</summary>
+        public static int PortaLibera()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int porta = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return porta;
         }
 
         /// <summary>The maker's web service on port 80, recording crash reports.</summary>

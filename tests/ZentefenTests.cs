@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using Xunit;
 using ZENTEFEN;
@@ -51,11 +49,7 @@ namespace Tests
         [Fact]
         public void L1_connessione_rifiutata_da_messaggio()
         {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int porta = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            ZentefenClient z = new ZentefenClient("127.0.0.1", porta);
+            ZentefenClient z = new ZentefenClient("127.0.0.1", StandIn.PortaLibera());
             Assert.False(z.Collega());
             Assert.Equal("Impossibile connettersi alla macchina Linux! Controllare la configurazione.", z.err_msg);
         }
