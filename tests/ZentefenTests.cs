@@ -66,11 +66,14 @@ namespace Tests
                 Assert.Equal("55   ", z.Archive.nota_gu);
                 Assert.Equal("Classe A", z.Archive.ArcCategoria());
                 z.Archive.descr = "AUGMENTIN*12CPR NUOVA";
+                z.Archive.prezzo = 12.5;
+                Assert.Equal("     12.5", Testo(z.Archive.Scarica()).Substring(45, 9));
                 Assert.True(z.ArcWrite(4));
                 Assert.True(z.ArcRead(1, 1, " "));
                 Assert.Equal("OTC", z.Archive.ArcCategoria());
                 Assert.True(z.ArcRead(4, 1, " "));
                 Assert.Equal("AUGMENTIN*12CPR NUOVA", z.Archive.descr.Trim());
+                Assert.Equal(12.5, z.Archive.prezzo);
                 Assert.Equal("0SW5KV", z.Archive.primario);
 
                 Assert.True(z.ArcRead(3, 1, " "));
@@ -220,6 +223,13 @@ namespace Tests
                 string[][] righe = Enumerable.Range(0, 4).Select(i => z.leggiRiga()).ToArray();
                 Assert.Equal(new[] { "1", "0D4YD5", "TACHIPIRINA*20CPR 500MG", "30" }, righe[1]);
                 Assert.Equal(new[] { "0", "", "Totale", "47" }, righe[3]);
+
+                z.WriteCommand("XXXX", "");
+                Assert.Equal("Comando sconosciuto", Assert.Throws<Exception>(() => z.leggiRiga()).Message);
+                z.WriteCommand("XXXX", "");
+                Assert.Equal("Comando sconosciuto", Assert.Throws<Exception>(() => z.leggiIntestazioneColonne()).Message);
+                z.WriteCommand("XXXX", "");
+                Assert.Equal("Errore di comunicazione", z.leggiTabsHeader()[1]);
             }
         }
 
@@ -316,6 +326,20 @@ namespace Tests
             Assert.Equal(123.45, c.imp_dapag);
             Assert.Equal(new DateTime(2026, 12, 1, 10, 0, 0), c.data_doc);
             Assert.Equal("F", c.tipo_doc);
+            Environment.SetEnvironmentVariable("TZ", "Europe/Rome");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                r.data_reg = new DateTime(2026, 7, 1, 12, 0, 0);
+                c.Carica(r.Scarica());
+                Assert.Equal(new DateTime(2026, 7, 1, 12, 0, 0), c.data_reg);
+                Assert.Equal(1782900000u, util.UnixTimestampFromDateTime(new DateTime(2026, 7, 1, 12, 0, 0)));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", null);
+                TimeZoneInfo.ClearCachedData();
+            }
 
             Assert.Equal("004763114", util.Minsan10("04KCHB"));
             Assert.Null(util.Minsan10("04KCHA"));

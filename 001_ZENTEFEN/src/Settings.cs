@@ -42,10 +42,11 @@ namespace ZENTEFEN
             if (File.Exists(datafile))
             {
                 XmlSerializer s = new XmlSerializer(typeof(Settings));
-                TextReader r = new StreamReader(datafile);
-                Settings Result = (Settings)s.Deserialize(r);
-                r.Close();
-                return Result;
+                using (TextReader r = new StreamReader(datafile))
+                {
+                    Settings Result = (Settings)s.Deserialize(r);
+                    return Result;
+                }
             }
             else
             {

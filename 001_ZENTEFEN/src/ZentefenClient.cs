@@ -352,6 +352,7 @@ public class ZentefenClient {
         }
         catch
         {
+            s.Close();
             err_msg = "Impossibile connettersi alla macchina Linux! Controllare la configurazione.";
             return false;
         }
@@ -802,7 +803,7 @@ public class ZentefenClient {
 			return (int)INDEX.ATC;
 		else if (chiave.StartsWith("-H"))
 			return (int)INDEX.RIF;
-		else if (!Char.IsDigit(chiave, 0))
+		else if (chiave.Length == 0 || !Char.IsDigit(chiave, 0))
 			return (int)INDEX.DESCR;
 		else if (chiave.Length < 6)
 			return (int)INDEX.DESCR;
@@ -882,9 +883,10 @@ public class ZentefenClient {
 	{
 		string[] dati = new string[6];
 
-        this.ReadCommand();
 		try
 		{
+			if (!this.ReadCommand())
+				throw new Exception(err_msg);
 			dati[0] = Encoding.Default.GetString(Parameters[0]);
 			dati[1] = Encoding.Default.GetString(Parameters[1]);
 			dati[2] = Encoding.Default.GetString(Parameters[2]);
@@ -923,7 +925,8 @@ public class ZentefenClient {
 
 	public string[][] leggiIntestazioneColonne()
 	{
-		this.ReadCommand();
+		if (!this.ReadCommand())
+			throw new Exception(err_msg);
 		
 		string[][] dati = new String[2][];
 		
@@ -941,7 +944,8 @@ public class ZentefenClient {
 
 	public string[] leggiRiga()
 	{
-		this.ReadCommand();
+		if (!this.ReadCommand())
+			throw new Exception(err_msg);
 		
 		string[] dati = new string[this.Parameters.Length];
 

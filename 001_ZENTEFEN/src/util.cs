@@ -125,7 +125,7 @@ namespace ZENTEFEN
             {
                 b=Encoding.ASCII.GetBytes(new string(' ', n));
             }
-            else b = Encoding.ASCII.GetBytes(d.ToString());
+            else b = Encoding.ASCII.GetBytes(d.ToString().PadLeft(n).Substring(0, n));
         }
         public static void string_to_byte(string s, ref byte b)
         {
@@ -180,7 +180,7 @@ namespace ZENTEFEN
         // check is made to ensure that the returned value is valid.
         public static uint UnixTimestampFromDateTime(DateTime time)
         {
-            return (uint)(time - UnixEpoch.ToLocalTime()).TotalSeconds;
+            return (uint)(time.ToUniversalTime() - UnixEpoch).TotalSeconds;
         }
     }
 
