@@ -94,12 +94,14 @@ namespace ZalvoVia
             if (print_dialog.ShowDialog() == DialogResult.OK)
             {
                 printDoc.PrinterSettings = print_dialog.PrinterSettings;
-                PrintPreviewDialog preview = new PrintPreviewDialog();
-                preview.Document = printDoc;
-                if (preview.ShowDialog() == DialogResult.OK) 
+                using (PrintPreviewDialog preview = new PrintPreviewDialog())
                 {
-                    // Printing happens only when the preview dialog returns OK.
-                    printDoc.Print();
+                    preview.Document = printDoc;
+                    if (preview.ShowDialog() == DialogResult.OK) 
+                    {
+                        // Printing happens only when the preview dialog returns OK.
+                        printDoc.Print();
+                    }
                 }
                 
             }
@@ -157,7 +159,8 @@ namespace ZalvoVia
                 y_margin = y_margin * ratio_y;
 
             if (stampa_bordo)        
-                g.DrawRectangle(new Pen(col, (float)0.5), -x_margin, -y_margin, 196 * ratio_x, 152 * ratio_y);
+                using (Pen p = new Pen(col, (float)0.5))
+                    g.DrawRectangle(p, -x_margin, -y_margin, 196 * ratio_x, 152 * ratio_y);
             
             RectangleF r1, scalar;
             SizeF stringSize;
@@ -166,13 +169,15 @@ namespace ZalvoVia
             // Stampa testo
             r1 = new RectangleF(137 * ratio_x - x_margin, 94 * ratio_y - y_margin, 54 * ratio_x, 16 * ratio_y);
             if (stampa_bordo)
-                g.DrawRectangle(new Pen(col, (float)0.5), r1.X, r1.Y, r1.Width, r1.Height);
+                using (Pen p = new Pen(col, (float)0.5))
+                    g.DrawRectangle(p, r1.X, r1.Y, r1.Width, r1.Height);
             // The font grows from 4 pt in 0.01 steps until the wrapped text is taller than 11 grid
             // units or the growth reaches 8. It then backs off one step, so the size stays at or
             // below 12 pt. The wrap width leaves out 6 grid units of the box.
             while (ammortizza == false)
             {
-                stringSize = g.MeasureString(testo, new Font("Courier new", 4 + fontSizeAdj, font_style), (int)(r1.Width - 6 * ratio_x));
+                using (Font f = new Font("Courier new", 4 + fontSizeAdj, font_style))
+                    stringSize = g.MeasureString(testo, f, (int)(r1.Width - 6 * ratio_x));
                 if (stringSize.Height > (16 * ratio_y - (5 * ratio_y)) || fontSizeAdj >= 8)
                 {
                     ammortizza = true;
@@ -184,13 +189,15 @@ namespace ZalvoVia
                 }
             }
 
-            stringSize = g.MeasureString(testo, new Font("Courier new", 4 + fontSizeAdj, font_style), new SizeF(r1.Width - 6 * ratio_x, r1.Height));
+            using (Font f = new Font("Courier new", 4 + fontSizeAdj, font_style))
+                stringSize = g.MeasureString(testo, f, new SizeF(r1.Width - 6 * ratio_x, r1.Height));
             // Half the unused height, used to centre the text block vertically in the box.
             float Y = (r1.Height - stringSize.Height) / 2;
 
             StringFormat sfString = new StringFormat();
             sfString.Alignment = StringAlignment.Center;
-            g.DrawString(testo, new Font("Courier new", 4 + fontSizeAdj, font_style), Brushes.Black, new RectangleF(r1.X, r1.Y+Y, r1.Width, r1.Height - (5 * ratio_y)), sfString);
+            using (Font f = new Font("Courier new", 4 + fontSizeAdj, font_style))
+                g.DrawString(testo, f, Brushes.Black, new RectangleF(r1.X, r1.Y+Y, r1.Width, r1.Height - (5 * ratio_y)), sfString);
 
             //Stampa data
             RectangleF r2;
@@ -201,24 +208,28 @@ namespace ZalvoVia
             {
                 r2 = new RectangleF(147 * ratio_x - x_margin + (float)5.6 * ratio_x * i, 110 * ratio_y - y_margin, (float)5.6 * ratio_x, 6 * ratio_y);
                 if (stampa_bordo) 
-                    g.DrawRectangle(new Pen(col), r2.X, r2.Y, r2.Width, r2.Height);
+                    using (Pen p = new Pen(col))
+                        g.DrawRectangle(p, r2.X, r2.Y, r2.Width, r2.Height);
                 // The date font is fixed at 16 pt and is not fitted to the cell.
-                g.DrawString(data[i].ToString(), new Font("Courier new", 16, font_style), Brushes.Black, r2, sfString);
+                using (Font f = new Font("Courier new", 16, font_style))
+                    g.DrawString(data[i].ToString(), f, Brushes.Black, r2, sfString);
 
             }
             if (stampa_bordo)
             {
+                Pen p = new Pen(Brushes.Black, (float)0.1);
                 //stampa riga orizzontale
-                g.DrawLine(new Pen(Brushes.Black, (float)0.1), new PointF(0, 110 * ratio_y - y_margin), new PointF(195 * ratio_x - x_margin, 110 * ratio_y - y_margin));
+                g.DrawLine(p, new PointF(0, 110 * ratio_y - y_margin), new PointF(195 * ratio_x - x_margin, 110 * ratio_y - y_margin));
                 // Tick marks one grid unit apart, which is one millimetre when printed, across the
                 // line at y = 110.
                 for (int x = 0; x < 195 * ratio_x - x_margin; x++)
-                    g.DrawLine(new Pen(Brushes.Black, (float)0.1), new PointF(x * ratio_x, 109 * ratio_y - y_margin), new PointF(x * ratio_x, 111 * ratio_y - y_margin));
+                    g.DrawLine(p, new PointF(x * ratio_x, 109 * ratio_y - y_margin), new PointF(x * ratio_x, 111 * ratio_y - y_margin));
                 // vertilcale
-                g.DrawLine(new Pen(Brushes.Black, (float)0.1), new PointF(147 * ratio_x - x_margin, 0), new PointF(147 * ratio_x - x_margin, 150 * ratio_y - y_margin));
+                g.DrawLine(p, new PointF(147 * ratio_x - x_margin, 0), new PointF(147 * ratio_x - x_margin, 150 * ratio_y - y_margin));
                 // Tick marks along the vertical line at x = 147, one grid unit apart.
                 for (int x = 0; x < 150 * ratio_y - y_margin; x++)
-                    g.DrawLine(new Pen(Brushes.Black, (float)0.1), new PointF(146 * ratio_x - x_margin, x * ratio_y), new PointF(148 * ratio_x - x_margin, x * ratio_y));
+                    g.DrawLine(p, new PointF(146 * ratio_x - x_margin, x * ratio_y), new PointF(148 * ratio_x - x_margin, x * ratio_y));
+                p.Dispose();
             }
             
         }  

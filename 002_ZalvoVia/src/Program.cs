@@ -94,6 +94,7 @@ namespace ZalvoVia
             }
             catch
             {
+                zentefen.ConClose();
             }
             if (scaduto)
             {
@@ -127,7 +128,7 @@ namespace ZalvoVia
                 }
                 try
                 {
-                    data.Add("StackTrace", ex.Source);
+                    data.Add("Source", ex.Source);
                 }
                 catch
                 {

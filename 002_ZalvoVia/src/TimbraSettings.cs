@@ -52,10 +52,11 @@ namespace ZalvoVia
 			{
 				XmlSerializer ser = new XmlSerializer(typeof(TimbraSettings));
 				TimbraSettings ret;
-				XmlTextReader reader = new XmlTextReader(fn);
-				reader.XmlResolver = null;
-				ret = (TimbraSettings)ser.Deserialize(reader);
-				reader.Close();
+				using (XmlTextReader reader = new XmlTextReader(fn))
+				{
+					reader.XmlResolver = null;
+					ret = (TimbraSettings)ser.Deserialize(reader);
+				}
 				return ret;
 			}
 
