@@ -189,15 +189,15 @@ namespace ZalvoVia
                 }
             }
 
-            using (Font f = new Font("Courier new", 4 + fontSizeAdj, font_style))
-                stringSize = g.MeasureString(testo, f, new SizeF(r1.Width - 6 * ratio_x, r1.Height));
+            Font fTesto = new Font("Courier new", 4 + fontSizeAdj, font_style);
+            stringSize = g.MeasureString(testo, fTesto, new SizeF(r1.Width - 6 * ratio_x, r1.Height));
             // Half the unused height, used to centre the text block vertically in the box.
             float Y = (r1.Height - stringSize.Height) / 2;
 
             StringFormat sfString = new StringFormat();
             sfString.Alignment = StringAlignment.Center;
-            using (Font f = new Font("Courier new", 4 + fontSizeAdj, font_style))
-                g.DrawString(testo, f, Brushes.Black, new RectangleF(r1.X, r1.Y+Y, r1.Width, r1.Height - (5 * ratio_y)), sfString);
+            g.DrawString(testo, fTesto, Brushes.Black, new RectangleF(r1.X, r1.Y+Y, r1.Width, r1.Height - (5 * ratio_y)), sfString);
+            fTesto.Dispose();
 
             //Stampa data
             RectangleF r2;
