@@ -72,7 +72,7 @@ namespace ZalvoVia
             this.pnlRicetta.Name = "pnlRicetta";
             this.pnlRicetta.Size = new System.Drawing.Size(679, 402);
             this.pnlRicetta.TabIndex = 1;
-            this.pnlRicetta.Paint += new System.Windows.Forms.PaintEventHandler(this.panel1_Paint);
+            this.pnlRicetta.Paint += new System.Windows.Forms.PaintEventHandler(this.pnlRicetta_Paint);
             this.pnlRicetta.Resize += new System.EventHandler(this.pnlRicetta_Resize);
             // 
             // txtTesto
@@ -209,7 +209,7 @@ namespace ZalvoVia
             this.btnExit.TabIndex = 15;
             this.btnExit.Text = "Esci";
             this.btnExit.UseVisualStyleBackColor = true;
-            this.btnExit.Click += new System.EventHandler(this.button1_Click);
+            this.btnExit.Click += new System.EventHandler(this.btnExit_Click);
             // 
             // linkLabel1
             // 

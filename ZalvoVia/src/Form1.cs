@@ -234,7 +234,7 @@ namespace ZalvoVia
             
         }  
                 
-        void panel1_Paint(object sender, PaintEventArgs e)
+        void pnlRicetta_Paint(object sender, PaintEventArgs e)
         {
             Graphics g;
             int x = pnlRicetta.Size.Width;
@@ -345,7 +345,7 @@ namespace ZalvoVia
             tset.Save();
         }
 
-        void button1_Click(object sender, EventArgs e)
+        void btnExit_Click(object sender, EventArgs e)
         {
             this.Close();
 
