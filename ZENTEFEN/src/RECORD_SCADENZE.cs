@@ -88,27 +88,27 @@ namespace ZENTEFEN
         }
         public DateTime data_doc
         {
-            set { record_scadenze._data_doc = (uint)util.UnixTimestampFromDateTime(value); }
+            set { record_scadenze._data_doc = util.UnixTimestampFromDateTime(value); }
             get { return util.DateTimeFromUnixTimestamp(record_scadenze._data_doc); }
         }
         public DateTime data_reg
         {
-            set { record_scadenze._data_reg = (uint)util.UnixTimestampFromDateTime(value); }
+            set { record_scadenze._data_reg = util.UnixTimestampFromDateTime(value); }
             get { return util.DateTimeFromUnixTimestamp(record_scadenze._data_reg); }
         }
         public DateTime data_pag
         {
-            set { record_scadenze._data_pag = (uint)util.UnixTimestampFromDateTime(value); }
+            set { record_scadenze._data_pag = util.UnixTimestampFromDateTime(value); }
             get { return util.DateTimeFromUnixTimestamp(record_scadenze._data_pag); }
         }
         public DateTime data_disp_pag
         {
-            set { record_scadenze._data_disp_pag = (uint)util.UnixTimestampFromDateTime(value); }
+            set { record_scadenze._data_disp_pag = util.UnixTimestampFromDateTime(value); }
             get { return util.DateTimeFromUnixTimestamp(record_scadenze._data_disp_pag); }
         }
         public DateTime data_valuta
         {
-            set { record_scadenze._data_valuta = (uint)util.UnixTimestampFromDateTime(value); }
+            set { record_scadenze._data_valuta = util.UnixTimestampFromDateTime(value); }
             get { return util.DateTimeFromUnixTimestamp(record_scadenze._data_valuta); }
         }
         public double imp_dapag

@@ -44,8 +44,7 @@ namespace ZENTEFEN
                 XmlSerializer s = new XmlSerializer(typeof(Settings));
                 using (TextReader r = new StreamReader(datafile))
                 {
-                    Settings Result = (Settings)s.Deserialize(r);
-                    return Result;
+                    return (Settings)s.Deserialize(r);
                 }
             }
             else

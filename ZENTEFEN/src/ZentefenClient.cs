@@ -114,10 +114,8 @@ public class ZentefenClient {
 			{
 				case TypeCode.Int32:
 					int integer = (int) fmt[i];
-					int len;
 					string t = integer.ToString();
-					len = t.Length;
-					buff_str += len.ToString("0###") + t;
+					buff_str += t.Length.ToString("0###") + t;
 					break;
 				case TypeCode.String:
 						// gestione speciale di SSOP (usa sempre 12 byte + "uname")
@@ -143,9 +141,9 @@ public class ZentefenClient {
 			sBuff = Encoding.Default.GetBytes(buff_str);
 		else
 		{
-			sBuff = new byte[(int)buff_str.Length + _numByte];
+			sBuff = new byte[buff_str.Length + _numByte];
 			Array.Copy(Encoding.Default.GetBytes(buff_str), sBuff, buff_str.Length);				
-			Array.Copy((byte[])fmt[fmt.Length-1], 0, sBuff, (int)buff_str.Length, _numByte);	
+			Array.Copy((byte[])fmt[fmt.Length-1], 0, sBuff, buff_str.Length, _numByte);	
 		}
 				
 		outBuff = new byte[80192];
@@ -229,7 +227,7 @@ public class ZentefenClient {
 					return false;
 				}
 				Parameters[i]=new byte[parLen];	
-				Array.Copy((byte[])outBuff, ptr, (byte[])Parameters[i], 0, parLen);	
+				Array.Copy(outBuff, ptr, Parameters[i], 0, parLen);	
 				ptr+=parLen;
 			}
 
@@ -753,8 +751,7 @@ public class ZentefenClient {
 
 	public bool CollegaBd(string uuname)
 	{
-		bool r = ConOpen(this.server, this.porta, uuname);
-		return r;
+		return ConOpen(this.server, this.porta, uuname);
 	}
 
 
@@ -852,9 +849,7 @@ public class ZentefenClient {
 
 		int indice = QualeIndice(chiave);
 
-		bool result = this.ArcFind(indice, chiave, condizione, next, (int)ZentefenClient.UNLOCK.YES, this.codice_regione);
-
-		return result;
+		return this.ArcFind(indice, chiave, condizione, next, (int)ZentefenClient.UNLOCK.YES, this.codice_regione);
 	}
 
 	public bool Login(string sec_point, string oper, string pass)

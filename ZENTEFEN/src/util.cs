@@ -135,8 +135,7 @@ namespace ZENTEFEN
             }
             else
             {
-                byte[] temp = Encoding.ASCII.GetBytes(s.Substring(0, 1));
-                b = temp[0];
+                b = Encoding.ASCII.GetBytes(s.Substring(0, 1))[0];
             }
         }
           
@@ -169,8 +168,7 @@ namespace ZENTEFEN
         // UTC/GMT), also known as Unix time or POSIX time
         public static DateTime DateTimeFromUnixTimestamp(long seconds)
         {
-            DateTime dt = UnixEpoch; // Required to invoke AddSeconds
-            return dt.AddSeconds(seconds).ToLocalTime();
+            return UnixEpoch.AddSeconds(seconds).ToLocalTime();
         }
 
         // Converts the given C# DateTime object to an unsigned UNIX
@@ -411,7 +409,7 @@ namespace ZENTEFEN
                 }
                 else
                 {
-                    output[outPos++] = (byte)nextSymbol;
+                    output[outPos++] = nextSymbol;
                 }
             } while (inPos < insize);
 

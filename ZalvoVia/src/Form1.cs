@@ -159,17 +159,17 @@ namespace ZalvoVia
                 y_margin = y_margin * ratio_y;
 
             if (stampa_bordo)        
-                using (Pen p = new Pen(col, (float)0.5))
+                using (Pen p = new Pen(col, 0.5f))
                     g.DrawRectangle(p, -x_margin, -y_margin, 196 * ratio_x, 152 * ratio_y);
             
-            RectangleF r1, scalar;
+            RectangleF r1;
             SizeF stringSize;
             bool ammortizza = false;
 
             // Stampa testo
             r1 = new RectangleF(137 * ratio_x - x_margin, 94 * ratio_y - y_margin, 54 * ratio_x, 16 * ratio_y);
             if (stampa_bordo)
-                using (Pen p = new Pen(col, (float)0.5))
+                using (Pen p = new Pen(col, 0.5f))
                     g.DrawRectangle(p, r1.X, r1.Y, r1.Width, r1.Height);
             // The font grows from 4 pt in 0.01 steps until the wrapped text is taller than 11 grid
             // units or the growth reaches 8. It then backs off one step, so the size stays at or
@@ -181,11 +181,11 @@ namespace ZalvoVia
                 if (stringSize.Height > (16 * ratio_y - (5 * ratio_y)) || fontSizeAdj >= 8)
                 {
                     ammortizza = true;
-                    fontSizeAdj -= (float)0.01;
+                    fontSizeAdj -= 0.01f;
                 }
                 else
                 {
-                    fontSizeAdj += (float)0.01;
+                    fontSizeAdj += 0.01f;
                 }
             }
 
@@ -206,7 +206,7 @@ namespace ZalvoVia
             // fills fewer cells, and characters past the sixth are never drawn.
             for (int i = 0; i < 6 && i < data.Length; i++)
             {
-                r2 = new RectangleF(147 * ratio_x - x_margin + (float)5.6 * ratio_x * i, 110 * ratio_y - y_margin, (float)5.6 * ratio_x, 6 * ratio_y);
+                r2 = new RectangleF(147 * ratio_x - x_margin + 5.6f * ratio_x * i, 110 * ratio_y - y_margin, 5.6f * ratio_x, 6 * ratio_y);
                 if (stampa_bordo) 
                     using (Pen p = new Pen(col))
                         g.DrawRectangle(p, r2.X, r2.Y, r2.Width, r2.Height);
@@ -217,7 +217,7 @@ namespace ZalvoVia
             }
             if (stampa_bordo)
             {
-                Pen p = new Pen(Brushes.Black, (float)0.1);
+                Pen p = new Pen(Brushes.Black, 0.1f);
                 //stampa riga orizzontale
                 g.DrawLine(p, new PointF(0, 110 * ratio_y - y_margin), new PointF(195 * ratio_x - x_margin, 110 * ratio_y - y_margin));
                 // Tick marks one grid unit apart, which is one millimetre when printed, across the
