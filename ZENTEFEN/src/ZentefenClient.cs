@@ -658,9 +658,9 @@ public class ZentefenClient {
 	{
 		DateTime start = DateTime.Now;
 
-		ArcOpen(0);
-		MagOpen(0);
-		TabOpen(0);
+		ArcOpen((int)LOCK.READ);
+		MagOpen((int)LOCK.READ);
+		TabOpen((int)LOCK.READ);
 
 		int rec_con_dati = 0;
 		int rec_in_magazzino = 0;
@@ -668,10 +668,10 @@ public class ZentefenClient {
 
 		for (int i = 1; i <= nrec; i++)
 		{
-			if (ArcRead(i, 1, " "))
+			if (ArcRead(i, (int)UNLOCK.YES, " "))
 			{
 				rec_con_dati++;					
-				if (Archive.movimentato == "M" && MagFind(Archive.primario, 1))
+				if (Archive.movimentato == "M" && MagFind(Archive.primario, (int)UNLOCK.YES))
 					rec_in_magazzino++;
 				if (Archive.nota_gu != "     " && TabGetNotaGU(Archive.nota_gu.Trim(), " "))
 					rec_con_note_gu++;
