@@ -176,7 +176,7 @@ public class ZentefenClient {
 		// leggo il comp_flag
 		data = ReadFully(networkStream, 1);
 		compressed = (Encoding.Default.GetString(data, 0, 1) == "1");
-		// leggo il numero di byte dei quali č costituito il numero di bytes totale ricevuto
+		// leggo il numero di byte dei quali è costituito il numero di bytes totale ricevuto
 		data = ReadFully(networkStream, 1);
 		int numDigitLen;
 		numDigitLen = Convert.ToInt32(data[0]);
@@ -905,7 +905,7 @@ public class ZentefenClient {
 			dati[5] = "default";
 		}
 
-		//qui l'intestazione č andata a buon fine?
+		//qui l'intestazione è andata a buon fine?
 		try
 		{
 			Int32.Parse(dati[0]);
@@ -949,7 +949,7 @@ public class ZentefenClient {
 			dati[k] =  Encoding.Default.GetString(Parameters[k]);
 		}
 
-		//qui la riga č valida?
+		//qui la riga è valida?
 		if (!( dati[0] == "0" || dati[0] == "1" || dati[0] == "2"))
 		{
 			throw new Exception("Errore n. " + ((int)errori.trasmissione_righe_livello_non_valido).ToString() + ", " + errori.trasmissione_righe_livello_non_valido.ToString().Replace("_", " ") + ".");
