@@ -47,7 +47,7 @@ namespace Tests
         }
 
         [Fact]
-        public void S1_licenza_rifiutata_il_codice_resta_e_il_programma_scade()
+        public void licenza_rifiutata_il_codice_resta_e_il_programma_scade()
         {
             using (StandIn.Web())
             using (StandIn.Zentefen(8877))
@@ -72,7 +72,7 @@ namespace Tests
         }
 
         [Fact]
-        public void S2_una_seconda_istanza_si_ferma()
+        public void una_seconda_istanza_si_ferma()
         {
             GC.Collect();
             GC.WaitForPendingFinalizers();
@@ -103,7 +103,7 @@ namespace Tests
         }
 
         [Fact]
-        public void S3_una_versione_piu_nuova_sul_server_chiude_il_programma()
+        public void una_versione_piu_nuova_sul_server_chiude_il_programma()
         {
             foreach (string versione in new[] { "9.9.9.9", "1.0.0.0" })
                 using (StandIn.Web())
@@ -123,7 +123,7 @@ namespace Tests
         }
 
         [Fact]
-        public void S4_un_errore_arriva_al_servizio_e_si_vede()
+        public void un_errore_arriva_al_servizio_e_si_vede()
         {
             File.WriteAllText(Ui.Dati("ZENTEFENLicenza.xml"), "non e' xml");
             try

@@ -56,7 +56,7 @@ namespace Tests
         }
 
         [Fact]
-        public void F1_testo_e_data_ridisegnano_e_si_ritrovano_alla_riapertura()
+        public void testo_e_data_ridisegnano_e_si_ritrovano_alla_riapertura()
         {
             Form f = Apri();
             byte[] prima = Anteprima(f);
@@ -93,7 +93,7 @@ namespace Tests
         }
 
         [Fact]
-        public void F2_ogni_rotazione_ha_i_suoi_margini()
+        public void ogni_rotazione_ha_i_suoi_margini()
         {
             string[] bottoni = { "rdbRotNormale", "rdbRotInvertito", "rdbRotSx", "rdbRotDx" };
             Form f = Apri();
@@ -129,7 +129,7 @@ namespace Tests
         }
 
         [Fact]
-        public void F3_stampa_misure_chiede_conferma_e_annulla_non_stampa()
+        public void stampa_misure_chiede_conferma_e_annulla_non_stampa()
         {
             Form f = Apri();
             f.Invoke((Action)(() => C<CheckBox>(f, "chkStampaBordo").Checked = true));
@@ -147,7 +147,7 @@ namespace Tests
         }
 
         [Fact]
-        public void F4_la_pagina_stampata_arriva_in_pdf()
+        public void la_pagina_stampata_arriva_in_pdf()
         {
             string cartella = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
             Directory.CreateDirectory(cartella);
@@ -179,7 +179,7 @@ namespace Tests
         }
 
         [Fact]
-        public void F5_esci_chiude_la_finestra()
+        public void esci_chiude_la_finestra()
         {
             Form f = Apri();
             f.Invoke((Action)(() => C<Button>(f, "btnExit").PerformClick()));

@@ -22,7 +22,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L1_collegamento_handshake_e_chiusura()
+        public void collegamento_handshake_e_chiusura()
         {
             using (StandIn s = StandIn.Zentefen())
             {
@@ -47,7 +47,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L1_connessione_rifiutata_da_messaggio()
+        public void connessione_rifiutata_da_messaggio()
         {
             ZentefenClient z = new ZentefenClient("127.0.0.1", StandIn.PortaLibera());
             Assert.False(z.Collega());
@@ -55,7 +55,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L2_archivio_letto_scritto_e_categorie()
+        public void archivio_letto_scritto_e_categorie()
         {
             using (StandIn s = StandIn.Zentefen())
             {
@@ -95,7 +95,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L3_ricerca_sceglie_l_indice_dalla_chiave()
+        public void ricerca_sceglie_l_indice_dalla_chiave()
         {
             using (StandIn s = StandIn.Zentefen())
             {
@@ -128,7 +128,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L4_L6_magazzino_e_inventario()
+        public void magazzino_e_inventario()
         {
             using (StandIn s = StandIn.Zentefen())
             {
@@ -161,7 +161,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L5_tabelle_regione_e_note()
+        public void tabelle_regione_e_note()
         {
             using (StandIn s = StandIn.Zentefen())
             {
@@ -174,7 +174,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L7_configurazione_e_file_csv()
+        public void configurazione_e_file_csv()
         {
             using (StandIn s = StandIn.Zentefen())
             {
@@ -191,7 +191,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L8_login_e_password_errata()
+        public void login_e_password_errata()
         {
             using (StandIn s = StandIn.Zentefen())
             {
@@ -205,7 +205,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L9_report_avanzamento_testata_colonne_righe()
+        public void report_avanzamento_testata_colonne_righe()
         {
             using (StandIn s = StandIn.Zentefen())
             {
@@ -234,7 +234,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L9_report_letto_fuori_ordine_da_errori()
+        public void report_letto_fuori_ordine_da_errori()
         {
             using (StandIn s = StandIn.Zentefen())
             {
@@ -257,7 +257,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L10_speed_conta_magazzino_e_note()
+        public void speed_conta_magazzino_e_note()
         {
             using (StandIn s = StandIn.Zentefen())
             {
@@ -272,7 +272,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L11_settings_migrati_dal_vecchio_file()
+        public void settings_migrati_dal_vecchio_file()
         {
             string nuovo = Ui.Dati("ZENTEFENClientConn.xml"), vecchio = Ui.Dati("ZENTEFENConnCfg.xml");
             File.Delete(nuovo);
@@ -287,7 +287,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L11_old_settings_aggiunge_cambia_e_toglie()
+        public void old_settings_aggiunge_cambia_e_toglie()
         {
             string fn = Path.GetTempFileName();
             File.Delete(fn);
@@ -310,7 +310,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L12_scadenze_util_e_rle()
+        public void scadenze_util_e_rle()
         {
             RECORD_SCADENZE r = new RECORD_SCADENZE();
             r.Carica(new byte[240]);
